@@ -10,7 +10,7 @@ public class RandomName : MonoBehaviour
     {
         if (textFile == null)
         {
-            textFile = (TextAsset)Resources.Load("Names.txt");
+            textFile = (TextAsset)Resources.Load("Names");
         }
 
         if (textFile != null)
