@@ -1,5 +1,5 @@
-// The start: does the host's part that Unity and the scenes would do, and no more. It builds the
-// menu scene, presses LoadGame, builds the scene that loaded and runs it to the round's end.
+// The start: does the host's part, what Unity and the scenes would do. It builds the menu,
+// presses LoadGame, builds the scene that loads and plays it to the round's end.
 using System;
 using System.Reflection;
 using Cinemachine;
@@ -22,8 +22,9 @@ public static class Example
         Menu();
         Object.FindObjectOfType<UILoaderButton>().LoadGame();
         Run(1);
-        Console.WriteLine("Loaded scene " + SceneManager.GetActiveScene().buildIndex);
-        if (SceneManager.GetActiveScene().buildIndex == 2) Bonus();
+        int scene = SceneManager.GetActiveScene().buildIndex;
+        Console.WriteLine("Loaded scene " + scene);
+        if (scene == 2) Bonus();
         else Race();
         Object.FindObjectOfType<PlayerInputUI>().Move(true);
         if (!Play(true)) return 1;
@@ -65,8 +66,8 @@ public static class Example
     {
         Transform scene = NewScene();
         LevelLoader loader = Make("LevelLoader", scene, typeof(Animator), typeof(LevelLoader), typeof(UILoaderButton)).GetComponent<LevelLoader>();
-        loader.raceScenes.first = loader.raceScenes.last = 1;
-        loader.bonusScenes.first = loader.bonusScenes.last = 2;
+        loader.raceScenes = new LevelLoader.Range { first = 1, last = 1 };
+        loader.bonusScenes = new LevelLoader.Range { first = 2, last = 2 };
         scene.gameObject.SetActive(true);
     }
 
@@ -108,7 +109,6 @@ public static class Example
             spawnPoints[i].localPosition = new Vector3(i - characters / 2, 0, -(i % 2));
         }
         Set(crowd, "spawnPoints", spawnPoints);
-        // Hammers across the path.
         foreach (float x in new[] { -1.5f, 1.5f })
         {
             GameObject hammer = Obstacle("Hammer", scene, new Vector3(x, 0, 20), 1.5f, typeof(Rigidbody), typeof(Rotating));
@@ -143,20 +143,19 @@ public static class Example
         info.firstImage = Add<Image>("First", info.transform);
         info.deadImage = Add<Image>("Dead", info.transform);
         info.lineAnim = Add<Animator>("Line", info.transform);
-        info.lineAnim.gameObject.SetActive(false);
-        info.colorSets.place.panelColor = new Color(0.9f, 0.9f, 0.9f);
-        info.colorSets.place.textColor = new Color(0, 0, 0);
-        info.colorSets.dead.panelColor = new Color(0.3f, 0.3f, 0.3f);
-        info.colorSets.player.panelColor = new Color(0.2f, 0.4f, 1);
-        info.colorSets.player.textColor = new Color(1, 1, 0);
+        info.colorSets = new UILeaderInfo.ColorSets
+        {
+            place = new UILeaderInfo.ColorSet { panelColor = new Color(0.9f, 0.9f, 0.9f), textColor = new Color(0, 0, 0) },
+            dead = new UILeaderInfo.ColorSet { panelColor = new Color(0.3f, 0.3f, 0.3f), textColor = new Color(0, 0, 0) },
+            player = new UILeaderInfo.ColorSet { panelColor = new Color(0.2f, 0.4f, 1), textColor = new Color(1, 1, 0) }
+        };
         Set(manager, "gameOverPanel", board.gameObject);
         return scene;
     }
 
     static CharacterController Runner(string name, Transform parent, float speed, float lane, Type role)
     {
-        GameObject runner = Make(name, parent, typeof(Animator), typeof(Collider), typeof(CharacterSkin), typeof(CharacterController), role);
-        Make("Mesh", runner.transform, typeof(SkinnedMeshRenderer));
+        GameObject runner = Make(name, parent, typeof(SkinnedMeshRenderer), typeof(Animator), typeof(Collider), typeof(CharacterSkin), typeof(CharacterController), role);
         CharacterController controller = runner.GetComponent<CharacterController>();
         controller.speed = speed;
         controller.offset = new Vector3(lane, 0, 0);

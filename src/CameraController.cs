@@ -13,9 +13,7 @@ public class CameraController : MonoBehaviour
 
     public Transform target;
     public CameraAngle cameraAngle;
-    /// <summary>
-    /// The offset from the target for each angle, in the order of CameraAngle.
-    /// </summary>
+    // The offset from the target for each angle, set by the scene.
     public Vector3[] offsets;
 
     bool tracking = true;

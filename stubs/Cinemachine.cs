@@ -2,13 +2,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Cinemachine
-{
-    public class CinemachineTargetGroup : MonoBehaviour
-    {
-        public List<Transform> members = new List<Transform>();
+namespace Cinemachine;
 
-        public void AddMember(Transform t, float weight, float radius) => members.Add(t);
-        public void RemoveMember(Transform t) => members.Remove(t);
-    }
+public class CinemachineTargetGroup : MonoBehaviour
+{
+    public List<Transform> members = new List<Transform>();
+
+    public void AddMember(Transform t, float weight, float radius) => members.Add(t);
+    public void RemoveMember(Transform t) => members.Remove(t);
 }

@@ -3,51 +3,49 @@
 using System;
 using UnityEngine;
 
-namespace PathCreation
+namespace PathCreation;
+
+public class PathCreator : MonoBehaviour
 {
-    public class PathCreator : MonoBehaviour
+    public VertexPath path;
+}
+
+public class VertexPath
+{
+    public readonly float length;
+    Vector3[] points;
+    float[] distances;
+
+    public VertexPath(params Vector3[] points)
     {
-        public VertexPath path;
+        this.points = points;
+        distances = new float[points.Length];
+        for (int i = 1; i < points.Length; i++)
+        {
+            distances[i] = distances[i - 1] + Vector3.Distance(points[i - 1], points[i]);
+        }
+        length = distances[points.Length - 1];
     }
 
-    public class VertexPath
+    // The index of the point that ends the segment holding this distance.
+    int Segment(float distance)
     {
-        public readonly float length;
-        Vector3[] points;
-        float[] distances;
+        int i = 1;
+        while (i < points.Length - 1 && distances[i] < distance) i++;
+        return i;
+    }
 
-        public VertexPath(params Vector3[] points)
-        {
-            this.points = points;
-            distances = new float[points.Length];
-            for (int i = 1; i < points.Length; i++)
-            {
-                distances[i] = distances[i - 1] + Vector3.Distance(points[i - 1], points[i]);
-            }
-            length = distances[points.Length - 1];
-        }
+    public Vector3 GetPointAtDistance(float distance)
+    {
+        int i = Segment(distance);
+        return points[i - 1] + (points[i] - points[i - 1]) * ((distance - distances[i - 1]) / (distances[i] - distances[i - 1]));
+    }
 
-        // The index of the point that ends the segment holding this distance.
-        int Segment(float distance)
-        {
-            int i = 1;
-            while (i < points.Length - 1 && distances[i] < distance) i++;
-            return i;
-        }
-
-        public Vector3 GetPointAtDistance(float distance)
-        {
-            int i = Segment(distance);
-            return Vector3.Lerp(points[i - 1], points[i], (distance - distances[i - 1]) / (distances[i] - distances[i - 1]));
-        }
-
-        // Faces along the path.
-        public Quaternion GetRotationAtDistance(float distance)
-        {
-            int i = Segment(distance);
-            Vector3 d = points[i] - points[i - 1];
-            double toDegrees = 180 / Math.PI;
-            return Quaternion.Euler(new Vector3((float)(-Math.Asin(d.y / d.magnitude) * toDegrees), (float)(Math.Atan2(d.x, d.z) * toDegrees), 0));
-        }
+    // Faces along the path, turning around Y.
+    public Quaternion GetRotationAtDistance(float distance)
+    {
+        int i = Segment(distance);
+        Vector3 d = points[i] - points[i - 1];
+        return Quaternion.Euler(new Vector3(0, (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI), 0));
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, which is not on this machine: only the types and members that
-// the project's scripts, the example and the tests call, running the scripts as Unity would.
+// Stand-in for the Unity engine: only what the scripts, the example and the tests call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,7 +64,7 @@ public class GameObject : Object
 
     public Component AddComponent(Type type)
     {
-        var component = (Component)Engine.New(type);
+        var component = (Component)Activator.CreateInstance(type, true);
         component.gameObject = this;
         components.Add(component);
         Engine.Refresh(this);
@@ -75,15 +74,8 @@ public class GameObject : Object
     public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
     public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-    public T GetComponentInChildren<T>()
-    {
-        T found = GetComponent<T>();
-        foreach (Transform child in transform.children)
-        {
-            if (found == null) found = child.gameObject.GetComponentInChildren<T>();
-        }
-        return found;
-    }
+    public T GetComponentInChildren<T>() where T : class =>
+        GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 }
 
 public class Component : Object
@@ -93,7 +85,7 @@ public class Component : Object
     public string tag => gameObject.tag;
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+    public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
 }
 
 public class Behaviour : Component
@@ -245,7 +237,7 @@ public struct Color
         (this.r, this.g, this.b, this.a) = (r, g, b, a);
     }
 
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+    public override string ToString() => FormattableString.Invariant($"RGBA({r:F2}, {g:F2}, {b:F2}, {a:F2})");
 }
 
 public struct Vector2
@@ -272,7 +264,6 @@ public struct Vector3
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
 }
 
 // Kept as its Euler angles in degrees.
@@ -289,8 +280,7 @@ public static class Mathf
 
 public static class Time
 {
-    public static float time { get; internal set; }
-    public static float deltaTime { get; internal set; }
+    public static float time, deltaTime;
 }
 
 public static class Random
@@ -309,36 +299,26 @@ public static class PlayerPrefs
     public static void DeleteAll() => prefs.Clear();
 }
 
-// Reads src/Resources, copied to the output: text files as TextAssets, .asset files as the
-// ScriptableObject named on their first line, then a field a line ("skinMaterial _ColorHigh r g b a").
+// Reads src/Resources: text as TextAssets, an .asset as the type on its first line, a field a line.
 public static class Resources
 {
     static string root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-    public static Object Load(string path) =>
-        Directory.GetFiles(Path.Combine(root, Path.GetDirectoryName(path)), Path.GetFileName(path) + ".*").Select(Read).FirstOrDefault();
-
+    public static Object Load(string path) => Directory.GetFiles(root, path + ".*").Select(Read).FirstOrDefault();
     public static Object[] LoadAll(string path) => Directory.GetFiles(Path.Combine(root, path)).OrderBy(f => f).Select(Read).ToArray();
 
     static Object Read(string file)
     {
         string[] lines = File.ReadAllLines(file);
-        if (Path.GetExtension(file) != ".asset")
-        {
-            return new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) };
-        }
+        if (!file.EndsWith(".asset")) return new TextAsset { text = File.ReadAllText(file) };
         ScriptableObject asset = ScriptableObject.CreateInstance(Type.GetType(lines[0]));
         asset.name = Path.GetFileNameWithoutExtension(file);
         foreach (string[] words in lines.Skip(1).Select(l => l.Split(' ')))
         {
             FieldInfo field = asset.GetType().GetField(words[0]);
-            object value = Activator.CreateInstance(field.FieldType);
-            if (value is Material material)
-            {
-                float[] c = words.Skip(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
-                material.SetColor(words[1], new Color(c[0], c[1], c[2], c[3]));
-            }
-            field.SetValue(asset, value);
+            field.SetValue(asset, Activator.CreateInstance(field.FieldType));
+            float[] c = words.Skip(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+            (field.GetValue(asset) as Material)?.SetColor(words[1], new Color(c[0], c[1], c[2], c[3]));
         }
         return asset;
     }
@@ -350,7 +330,6 @@ public static class Engine
     internal static List<GameObject> objects = new List<GameObject>();
     internal static List<Coroutine> coroutines = new List<Coroutine>();
     static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-    static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
     // Advances time by one frame: triggers, Start, Update, then coroutines.
     public static void Frame(float deltaTime)
@@ -362,14 +341,8 @@ public static class Engine
         {
             foreach (Collider b in colliders.Where(b => b.gameObject != a.gameObject))
             {
-                if (Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius)
-                {
-                    touching.Remove((a, b));
-                }
-                else if (touching.Add((a, b)))
-                {
-                    foreach (MonoBehaviour script in a.gameObject.GetComponents<MonoBehaviour>()) Send(script, "OnTriggerEnter", b);
-                }
+                if (Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius) touching.Remove((a, b));
+                else if (touching.Add((a, b))) foreach (MonoBehaviour script in a.gameObject.GetComponents<MonoBehaviour>()) Send(script, "OnTriggerEnter", b);
             }
         }
         Behaviour[] behaviours = Object.FindObjectsOfType<Behaviour>();
@@ -392,17 +365,12 @@ public static class Engine
         objects.Clear();
         coroutines.Clear();
         touching.Clear();
-        Time.time = 0;
     }
 
     // Calls a script's message (Awake, OnValidate, ...) if it has one.
     public static void Send(object target, string message, params object[] args)
     {
-        var key = (target.GetType(), message);
-        if (!methods.TryGetValue(key, out MethodInfo method))
-        {
-            methods[key] = method = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        }
+        MethodInfo method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
     }
 
@@ -439,35 +407,12 @@ public static class Engine
         }
     }
 
-    // A new instance with its serializable class fields filled, as the serializer does.
-    internal static object New(Type type)
-    {
-        object o = Activator.CreateInstance(type, true);
-        foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            Type t = f.FieldType;
-            if (Serialized(f) && t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && f.GetValue(o) == null)
-            {
-                f.SetValue(o, New(t));
-            }
-        }
-        return o;
-    }
-
-    static bool Serialized(FieldInfo f) => f.IsPublic || f.IsDefined(typeof(SerializeField));
-
     internal static GameObject Clone(GameObject original, Dictionary<Object, Object> map)
     {
         var clone = new GameObject(original.name) { tag = original.tag, active = false };
         map[original.transform] = clone.transform;
-        foreach (Component c in original.components.Where(c => c != original.transform))
-        {
-            map[c] = clone.AddComponent(c.GetType());
-        }
-        foreach (Transform child in original.transform.children)
-        {
-            Clone(child.gameObject, map).transform.SetParent(clone.transform);
-        }
+        foreach (Component c in original.components.Where(c => c != original.transform)) map[c] = clone.AddComponent(c.GetType());
+        foreach (Transform child in original.transform.children) Clone(child.gameObject, map).transform.SetParent(clone.transform);
         clone.active = original.active;
         return clone;
     }
@@ -477,7 +422,7 @@ public static class Engine
     {
         for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
         {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(Serialized))
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))))
             {
                 object value = f.GetValue(from);
                 f.SetValue(to, value is Object o && map.TryGetValue(o, out Object mapped) ? mapped : value);

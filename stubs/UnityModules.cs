@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's UI, audio and scene modules: only the members that the
-// project's scripts, the example and the tests call.
+// Stand-in for Unity's UI, audio and scene modules: only what the project calls.
 namespace UnityEngine.UI
 {
     public class Image : Behaviour
