@@ -77,8 +77,8 @@ public static class Example
         CharacterController player = Runner("Player", scene, 6, 0, typeof(PlayerInput));
         player.gameObject.tag = "Player";
         scene.GetComponentInChildren<CameraController>().target = player.transform;
-        Runner("Bot", scene, 5.5f, -1.5f, typeof(RandomName)).runAtStart = true;
-        Runner("Bot", scene, 5, 1.5f, typeof(RandomName)).runAtStart = true;
+        Runner("Bot", scene, 5.5f, -0.8f, typeof(RandomName)).runAtStart = true;
+        Runner("Bot", scene, 5, 0.8f, typeof(RandomName)).runAtStart = true;
         Obstacle("Spikes", scene, new Vector3(0, 0, 10), 0.5f, typeof(Animator), typeof(Spikes)).GetComponent<Spikes>().beginAt = 0.5f;
         Pad(scene, 20, ActionTrigger.TriggerType.Ladder, false);
         Pad(scene, 28, ActionTrigger.TriggerType.Ladder, true);

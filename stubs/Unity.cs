@@ -304,7 +304,7 @@ public static class Resources
 {
     static string root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-    public static Object Load(string path) => Directory.GetFiles(root, path + ".*").Select(Read).FirstOrDefault();
+    public static Object Load(string path) => Directory.GetFiles(root, path + ".*", new EnumerationOptions()).Select(Read).FirstOrDefault();
     public static Object[] LoadAll(string path) => Directory.GetFiles(Path.Combine(root, path)).OrderBy(f => f).Select(Read).ToArray();
 
     static Object Read(string file)
