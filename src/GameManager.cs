@@ -37,6 +37,7 @@ public class GameManager : MonoBehaviour
     {
         players.AddRange(FindObjectsOfType<CharacterController>());
 
+        // A bonus round's camera follows the middle of the crowd.
         if (levelType == LevelType.Bonus)
         {
             BonusCharacterController.instance.ChangeCameraTarget();
