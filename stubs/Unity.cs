@@ -67,7 +67,7 @@ public class GameObject : Object
         var component = (Component)Activator.CreateInstance(type, true);
         component.gameObject = this;
         components.Add(component);
-        Engine.Refresh(this);
+        if (component is Behaviour behaviour) Engine.Refresh(behaviour);
         return component;
     }
 
