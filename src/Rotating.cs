@@ -8,9 +8,9 @@ public class Rotating : MonoBehaviour
     Vector3 rotVector;
     Quaternion newRotation;
 
-    private void Update()
+    private void FixedUpdate()
     {
-        // Adds speed degrees per second around Y, e.g. 40 at 60 fps is about 0.67° per frame.
+        // Adds speed degrees per second around Y, e.g. 40 at 50 steps a second is 0.8° a step.
         rotVector = rotatingPart.rotation.eulerAngles + speed * Vector3.up * Time.deltaTime;
         newRotation = Quaternion.Euler(rotVector);
         rotatingPart.MoveRotation(newRotation);

@@ -331,7 +331,7 @@ public static class Engine
     internal static List<Coroutine> coroutines = new List<Coroutine>();
     static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-    // Advances time by one frame: triggers, Start, Update, then coroutines.
+    // Advances time by one frame: triggers, Start, FixedUpdate, Update, then coroutines.
     public static void Frame(float deltaTime)
     {
         Time.deltaTime = deltaTime;
@@ -351,7 +351,7 @@ public static class Engine
             b.started = true;
             Send(b, "Start");
         }
-        foreach (Behaviour b in behaviours.Where(b => b.live && b.started)) Send(b, "Update");
+        foreach (Behaviour b in behaviours.Where(b => b.live && b.started)) { Send(b, "FixedUpdate"); Send(b, "Update"); }
         foreach (Coroutine c in coroutines.ToArray())
         {
             if (coroutines.Contains(c) && Time.time >= c.resumeAt) Step(c);
