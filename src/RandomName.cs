@@ -16,7 +16,7 @@ public class RandomName : MonoBehaviour
         if (textFile != null)
         {
             // Each line is one candidate; Split always yields at least one entry.
-            names = textFile.text.Split('\n');
+            names = textFile.text.Trim().Replace("\r", "").Split('\n');
             // The integer upper bound is exclusive, so any index is valid.
             gameObject.name = names[Random.Range(0, names.Length)];
         }
