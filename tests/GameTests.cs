@@ -8,9 +8,9 @@ using Xunit;
 // The engine stand-in's state is shared: tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
-    public JobTests() => PlayerPrefs.DeleteAll();
+    public GameTests() => PlayerPrefs.DeleteAll();
 
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static CharacterController Player => Find<PlayerInput>().GetComponent<CharacterController>();
